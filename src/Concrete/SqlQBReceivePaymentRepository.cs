@@ -1,0 +1,9 @@
+using Model.Abstract;
+using Model.Entities;
+
+namespace Model.Concrete
+{
+    public partial class SqlQBReceivePaymentRepository : IQBReceivePaymentRepository
+    {
+    }
+}
