@@ -81,6 +81,7 @@ namespace Model.Concrete
                 cfdi.Total                = rTotal;
                 cfdi.Fecha                = rFechaTimbrado;
                 cfdi.Iva                  = rIva;
+                cfdi.ContentXml           = doc.OuterXml;
 
             }
             catch (Exception e)

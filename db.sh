@@ -1,0 +1,57 @@
+#!/usr/bin/env bash
+# Starts or stops the throwaway MariaDB that the tests and the example use: 127.0.0.1 port 3307,
+# database "model" with user "model" (password "model"), tables from src/Schema.sql. Installs
+# Debian's mono-devel and mariadb-server first when they are missing.
+# Usage: ./db.sh start | stop
+set -euo pipefail
+cd "$(dirname "$0")"
+DATA="${TMPDIR:-/tmp}/model-mariadb"
+SOCKET="$DATA/mariadb.sock"
+
+install_missing() {
+    local packages=()
+    command -v mono >/dev/null || packages+=(mono-devel)
+    command -v mariadbd >/dev/null || packages+=(mariadb-server)
+    if [ ${#packages[@]} -gt 0 ]; then
+        apt-get update
+        DEBIAN_FRONTEND=noninteractive apt-get install -y "${packages[@]}"
+    fi
+}
+
+stop() {
+    if [ -S "$SOCKET" ]; then
+        mariadb-admin --no-defaults --socket="$SOCKET" -uroot shutdown || true
+    fi
+}
+
+start() {
+    install_missing
+    stop
+    rm -rf "$DATA"
+    mkdir -p "$DATA"
+    mariadb-install-db --no-defaults --user=root --datadir="$DATA/data" >"$DATA/install.log" 2>&1
+    mariadbd --no-defaults --user=root --datadir="$DATA/data" --socket="$SOCKET" \
+        --pid-file="$DATA/mariadb.pid" --bind-address=127.0.0.1 --port=3307 \
+        --lower-case-table-names=1 --character-set-server=utf8mb4 >"$DATA/server.log" 2>&1 &
+    for _ in $(seq 60); do
+        mariadb-admin --no-defaults --socket="$SOCKET" -uroot ping >/dev/null 2>&1 && break
+        sleep 1
+    done
+    mariadb --no-defaults --socket="$SOCKET" -uroot <<'SQL'
+CREATE DATABASE model;
+CREATE USER 'model'@'localhost' IDENTIFIED BY 'model';
+CREATE USER 'model'@'%' IDENTIFIED BY 'model';
+GRANT ALL ON model.* TO 'model'@'localhost';
+GRANT ALL ON model.* TO 'model'@'%';
+SQL
+    if [ -s src/Schema.sql ]; then
+        mariadb --no-defaults --socket="$SOCKET" -uroot model <src/Schema.sql
+    fi
+    echo "MariaDB is running on 127.0.0.1:3307 (data in $DATA)"
+}
+
+case "${1:-}" in
+    start) start ;;
+    stop) stop ;;
+    *) echo "usage: $0 start|stop" >&2; exit 2 ;;
+esac

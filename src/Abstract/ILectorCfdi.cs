@@ -1,0 +1,9 @@
+using Model.Entities;
+
+namespace Model.Abstract
+{
+    public interface ILectorCfdi
+    {
+        Cfdi getByPath(string path);
+    }
+}

@@ -1,0 +1,11 @@
+using Model.Entities;
+using System;
+using System.Collections.Generic;
+
+namespace Model.Abstract
+{
+    public interface IQBRecordDepositRepository
+    {
+        IEnumerable<QBRecordDeposit> getBy(DateTime from, DateTime to);
+    }
+}
