@@ -42,8 +42,8 @@ namespace Model.Concrete
         {
             bool result = false;
             var sql = queryExist();
-            var fechaInicial = parametrosBusqueda.From.ToString();
-            var fechaFinal = MyHelpers.starDay(parametrosBusqueda.To).ToString();
+            var fechaInicial = parametrosBusqueda.From.starDay();
+            var fechaFinal = MyHelpers.starDay(parametrosBusqueda.To);
             try
             {
                 var parameters = new List<IDataParameter>();
@@ -68,8 +68,8 @@ namespace Model.Concrete
             try
             {                
                 var sql = queryGetAll();
-                var fechaInicial = parametrosBusqueda.From.ToString();
-                var fechaFinal = MyHelpers.starDay(parametrosBusqueda.To).ToString();
+                var fechaInicial = parametrosBusqueda.From.starDay();
+                var fechaFinal = MyHelpers.starDay(parametrosBusqueda.To);
                 
                 var parameters = new List<IDataParameter>();
 
@@ -97,8 +97,8 @@ namespace Model.Concrete
             var sql = queryDelete();
             var parameters = new List<IDataParameter>();
 
-            parameters.Add(factoryConnection.getParameter("@FechaInicial", parametrosBusqueda.From));
-            parameters.Add(factoryConnection.getParameter("@FechaFinal", parametrosBusqueda.To));
+            parameters.Add(factoryConnection.getParameter("@FechaInicial", parametrosBusqueda.From.starDay()));
+            parameters.Add(factoryConnection.getParameter("@FechaFinal", parametrosBusqueda.To.starDay()));
             parameters.Add(factoryConnection.getParameter("@Rfc", parametrosBusqueda.Rfc));
             var rowsAffected = connectionSql.nonQuery(sql, parameters);
             result = rowsAffected > 0;
@@ -125,8 +125,8 @@ namespace Model.Concrete
             parameters.Add(factoryConnection.getParameter("@Debito", itemBalanza.Debito));
             parameters.Add(factoryConnection.getParameter("@Credito", itemBalanza.Credito));
             parameters.Add(factoryConnection.getParameter("@Final", itemBalanza.Final));            
-            parameters.Add(factoryConnection.getParameter("@FechaInicial", parametros.From.ToShortDateString()));
-            parameters.Add(factoryConnection.getParameter("@FechaFinal", parametros.To.ToShortDateString()));
+            parameters.Add(factoryConnection.getParameter("@FechaInicial", parametros.From.starDay()));
+            parameters.Add(factoryConnection.getParameter("@FechaFinal", parametros.To.starDay()));
             parameters.Add(factoryConnection.getParameter("@Rfc", parametros.Rfc));
             return parameters;
 

@@ -30,7 +30,7 @@ namespace Model.Concrete
                 
                var sql = queryExist();
                 var parameters = new List<IDataParameter>();
-                parameters.Add(factoryConnection.getParameter("@Periodo", periodo.ToShortDateString()));
+                parameters.Add(factoryConnection.getParameter("@Periodo", periodo));
                 parameters.Add(factoryConnection.getParameter("@UUID", cfdi.UUID));
                 connectionSql.query(sql, (dataReader) =>
                 {
@@ -120,7 +120,7 @@ namespace Model.Concrete
             {
                 var sql = queryDelete();
                 var parameters = new List<IDataParameter>();               
-                parameters.Add(factoryConnection.getParameter("@Periodo", periodo.ToShortDateString()));
+                parameters.Add(factoryConnection.getParameter("@Periodo", periodo));
                 parameters.Add(factoryConnection.getParameter("@UUID", cfdi.UUID));
 
                 var rowsAffected = connectionSql.nonQuery(sql, parameters);

@@ -11,7 +11,7 @@ namespace Model.Tests
         public static string Write(string uuid, string total = "1160.00", string timbrePrefix = "tfd")
         {
             Directory.CreateDirectory(Folder);
-            string path = Path.Combine(Folder, uuid + ".xml");
+            string path = Path.Combine(Folder, Guid.NewGuid().ToString("N") + ".xml");
             File.WriteAllText(path,
                 "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
                 "<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/3\" xmlns:" + timbrePrefix + "=\"http://www.sat.gob.mx/TimbreFiscalDigital\"" +
