@@ -13,7 +13,7 @@ namespace Model.DataAccess
 
         public void initSession()
         {
-            this.SessionManager = (QBSessionManager)Activator.CreateInstance(System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new Guid("22E885D7-FB0B-49E3-B905-CCA6BD526B52")));
+            this.SessionManager = new QBSessionManager();
             this.SessionBegun = false;
             this.ConnectionOpen = false;
             this.RespuestaMsgSet = SessionManager.CreateMsgSetRequest("US", 13, 0);
