@@ -9,9 +9,10 @@ DATA="${TMPDIR:-/tmp}/model-mariadb"
 SOCKET="$DATA/mariadb.sock"
 
 install_missing() {
-    local packages=()
-    command -v mono >/dev/null || packages+=(mono-devel)
-    command -v mariadbd >/dev/null || packages+=(mariadb-server)
+    local packages=() package
+    for package in mono-devel mariadb-server; do
+        [ "$(dpkg-query -W -f='${db:Status-Status}' "$package" 2>/dev/null)" = installed ] || packages+=("$package")
+    done
     if [ ${#packages[@]} -gt 0 ]; then
         apt-get update
         DEBIAN_FRONTEND=noninteractive apt-get install -y "${packages[@]}"
