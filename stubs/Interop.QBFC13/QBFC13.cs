@@ -200,10 +200,27 @@ namespace Interop.QBFC13
         }
     }
 
+    public abstract class TxnQueryByORTxnQuery<TList, TRet> : TxnQuery<TList, TRet> where TList : QBList<TRet>, new() where TRet : new()
+    {
+        public ORTxnQuery ORTxnQuery { get; } = new ORTxnQuery();
+        protected override TxnFilter Filter { get { return ORTxnQuery.TxnFilter; } }
+    }
+
     public class QBRef
     {
         public QBValue<string> ListID { get; set; }
         public QBValue<string> FullName { get; set; }
+    }
+
+    // The members that the Ret of every kind of transaction has.
+    public class TxnRet
+    {
+        public QBValue<string> TxnID { get; set; }
+        public QBValue<int> TxnNumber { get; set; }
+        public QBValue<DateTime> TxnDate { get; set; }
+        public QBValue<float> ExchangeRate { get; set; }
+        public QBValue<string> Memo { get; set; }
+        public QBRef CurrencyRef { get; set; }
     }
 
     public class ILinkedTxn
@@ -218,70 +235,40 @@ namespace Interop.QBFC13
         public QBValue<string> RefNumber { get; set; }
     }
 
-    public class ICheckQuery : TxnQuery<ICheckRetList, ICheckRet>
-    {
-        public ORTxnQuery ORTxnQuery { get; } = new ORTxnQuery();
-        protected override TxnFilter Filter { get { return ORTxnQuery.TxnFilter; } }
-    }
+    public class ICheckQuery : TxnQueryByORTxnQuery<ICheckRetList, ICheckRet> { }
 
     public class ICheckRetList : QBList<ICheckRet> { }
 
-    public class ICheckRet
+    public class ICheckRet : TxnRet
     {
-        public QBValue<string> TxnID { get; set; }
-        public QBValue<int> TxnNumber { get; set; }
-        public QBValue<DateTime> TxnDate { get; set; }
         public QBValue<double> Amount { get; set; }
-        public QBValue<float> ExchangeRate { get; set; }
-        public QBValue<string> Memo { get; set; }
         public QBValue<string> RefNumber { get; set; }
-        public QBRef CurrencyRef { get; set; }
         public QBRef AccountRef { get; set; }
         public QBRef PayeeEntityRef { get; set; }
         public QBList<ILinkedTxn> LinkedTxnList { get; set; }
     }
 
-    public class IBillPaymentCheckQuery : TxnQuery<IBillPaymentCheckRetList, IBillPaymentCheckRet>
-    {
-        public ORTxnQuery ORTxnQuery { get; } = new ORTxnQuery();
-        protected override TxnFilter Filter { get { return ORTxnQuery.TxnFilter; } }
-    }
+    public class IBillPaymentCheckQuery : TxnQueryByORTxnQuery<IBillPaymentCheckRetList, IBillPaymentCheckRet> { }
 
     public class IBillPaymentCheckRetList : QBList<IBillPaymentCheckRet> { }
 
-    public class IBillPaymentCheckRet
+    public class IBillPaymentCheckRet : TxnRet
     {
-        public QBValue<string> TxnID { get; set; }
-        public QBValue<int> TxnNumber { get; set; }
-        public QBValue<DateTime> TxnDate { get; set; }
         public QBValue<double> Amount { get; set; }
-        public QBValue<float> ExchangeRate { get; set; }
-        public QBValue<string> Memo { get; set; }
         public QBValue<string> RefNumber { get; set; }
-        public QBRef CurrencyRef { get; set; }
         public QBRef BankAccountRef { get; set; }
         public QBRef PayeeEntityRef { get; set; }
         public QBList<IAppliedToTxnRet> AppliedToTxnRetList { get; set; }
     }
 
-    public class IReceivePaymentQuery : TxnQuery<IReceivePaymentRetList, IReceivePaymentRet>
-    {
-        public ORTxnQuery ORTxnQuery { get; } = new ORTxnQuery();
-        protected override TxnFilter Filter { get { return ORTxnQuery.TxnFilter; } }
-    }
+    public class IReceivePaymentQuery : TxnQueryByORTxnQuery<IReceivePaymentRetList, IReceivePaymentRet> { }
 
     public class IReceivePaymentRetList : QBList<IReceivePaymentRet> { }
 
-    public class IReceivePaymentRet
+    public class IReceivePaymentRet : TxnRet
     {
-        public QBValue<string> TxnID { get; set; }
-        public QBValue<int> TxnNumber { get; set; }
-        public QBValue<DateTime> TxnDate { get; set; }
         public QBValue<double> TotalAmount { get; set; }
-        public QBValue<float> ExchangeRate { get; set; }
-        public QBValue<string> Memo { get; set; }
         public QBValue<string> RefNumber { get; set; }
-        public QBRef CurrencyRef { get; set; }
         public QBRef DepositToAccountRef { get; set; }
         public QBRef ARAccountRef { get; set; }
         public QBRef CustomerRef { get; set; }
@@ -307,15 +294,9 @@ namespace Interop.QBFC13
         public QBValue<string> CheckNumber { get; set; }
     }
 
-    public class IDepositRet
+    public class IDepositRet : TxnRet
     {
-        public QBValue<string> TxnID { get; set; }
-        public QBValue<int> TxnNumber { get; set; }
-        public QBValue<DateTime> TxnDate { get; set; }
         public QBValue<double> DepositTotal { get; set; }
-        public QBValue<float> ExchangeRate { get; set; }
-        public QBValue<string> Memo { get; set; }
-        public QBRef CurrencyRef { get; set; }
         public QBRef DepositToAccountRef { get; set; }
         public CashBackInfoRet CashBackInfoRet { get; set; }
         public QBList<IDepositLineRet> DepositLineRetList { get; set; }
