@@ -20,9 +20,10 @@ install_missing() {
 }
 
 stop() {
-    if [ -S "$SOCKET" ]; then
-        mariadb-admin --no-defaults --socket="$SOCKET" -uroot shutdown || true
-    fi
+    local pid
+    pid=$(cat "$DATA/mariadb.pid" 2>/dev/null) || return 0
+    kill "$pid" 2>/dev/null || true
+    while kill -0 "$pid" 2>/dev/null; do sleep 0.2; done
 }
 
 start() {
