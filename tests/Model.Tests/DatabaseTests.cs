@@ -3,8 +3,6 @@ using Model.Entities;
 using Model.Helpers;
 using Model.Services;
 using System;
-using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
