@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Starts or stops the throwaway MariaDB that the tests and the example use: 127.0.0.1 port 3307,
 # database "model" with user "model" (password "model"), tables from src/Schema.sql. Installs
-# Debian's mono-devel and mariadb-server first when they are missing.
+# Debian's mono-devel and mariadb-server first when they are missing. The server checks grouping
+# strictly (ONLY_FULL_GROUP_BY), as MySQL does by default.
 # Usage: ./db.sh start | stop
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -34,7 +35,8 @@ start() {
     mariadb-install-db --no-defaults --user=root --datadir="$DATA/data" >"$DATA/install.log" 2>&1
     mariadbd --no-defaults --user=root --datadir="$DATA/data" --socket="$SOCKET" \
         --pid-file="$DATA/mariadb.pid" --bind-address=127.0.0.1 --port=3307 \
-        --lower-case-table-names=1 --character-set-server=utf8mb4 >"$DATA/server.log" 2>&1 &
+        --lower-case-table-names=1 --character-set-server=utf8mb4 \
+        --sql-mode=ONLY_FULL_GROUP_BY,STRICT_TRANS_TABLES,ERROR_FOR_DIVISION_BY_ZERO,NO_AUTO_CREATE_USER,NO_ENGINE_SUBSTITUTION >"$DATA/server.log" 2>&1 &
     for _ in $(seq 60); do
         mariadb-admin --no-defaults --socket="$SOCKET" -uroot ping >/dev/null 2>&1 && break
         sleep 1

@@ -22,11 +22,11 @@ namespace Model.Concrete
                 XmlNodeList nodossComplementos = null;
                 XmlNodeList nodossTraslados = null; 
                
-                FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read);
-                doc.Load(file);
+                using (FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read))
+                    doc.Load(file);
                 
                 XmlNamespaceManager xmlNamespaceManager = new XmlNamespaceManager(doc.NameTable);
-                xmlNamespaceManager.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
+                xmlNamespaceManager.AddNamespace("cfdi", doc.DocumentElement.NamespaceURI);
 
                 if(doc.GetElementsByTagName("cfdi:Comprobante") !=null)
                 {
@@ -60,7 +60,7 @@ namespace Model.Concrete
 
                 string total = nodossComprobante[0]?.Attributes["Total"]?.Value ?? "";
                 string fechaTimbrado = nodossComplementos[0]?.Attributes["FechaTimbrado"]?.Value ?? "";
-                string iva = nodossImpuestos.Attributes["TotalImpuestosTrasladados"]?.Value ?? "";
+                string iva = nodossImpuestos?.Attributes["TotalImpuestosTrasladados"]?.Value ?? "";
                 double rTotal = 0;
                 double rIva = 0;
                 DateTime rFechaTimbrado = DateTime.MinValue;
@@ -69,7 +69,7 @@ namespace Model.Concrete
                 DateTime.TryParse(fechaTimbrado, out rFechaTimbrado);
                 cfdi.Folio                = nodossComprobante[0]?.Attributes["Folio"]?.Value ?? "";
                 cfdi.LugarExpedicion      = nodossComprobante[0]?.Attributes["LugarExpedicion"]?.Value ?? "";
-                cfdi.FechaCertificacion   = nodossComprobante[0]?.Attributes["Certificado"]?.Value ?? "";
+                cfdi.FechaCertificacion   = fechaTimbrado;
                 cfdi.FechaExpedicion      = nodossComprobante[0]?.Attributes["Fecha"]?.Value ?? "";
                 cfdi.TipoComprobante      = nodossComprobante[0]?.Attributes["TipoDeComprobante"]?.Value ?? "";
                 cfdi.Descripcion          = nodossConceptos[0]?.Attributes["Descripcion"]?.Value ?? "";
@@ -87,6 +87,7 @@ namespace Model.Concrete
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                throw;
             }
             return cfdi;
         }

@@ -151,7 +151,6 @@ namespace Model.Concrete
             sql += $"Cuentas.ListID = Balanza.ListID AND cuentasagrupadas.listid = cuentas.listid ";
             sql += $"AND Balanza.finicial = @FechaInicial AND Balanza.ffinal = @FechaFinal ";
             sql += $"AND Balanza.rfc = @Rfc AND Cuentas.rfc =@Rfc AND cuentasagrupadas.rfc = @Rfc ";
-            sql += $"ORDER BY Cuentas.account ASC";
             return sql;
         }
         private string querySave()

@@ -1,6 +1,7 @@
 using Model.Abstract;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 
@@ -100,7 +101,7 @@ namespace Model.Concrete
 
         public static string getString()
         {
-            var result = "Server=dbhost.example;Database=JalriNex;UID=sa;Password=<password>";
+            var result = ConfigurationManager.ConnectionStrings["SqlServer"].ConnectionString;
             return result;
         }
     }

@@ -29,11 +29,13 @@ namespace Model.Tests
             Assert.Equal("I", cfdi.TipoComprobante);
             Assert.Equal("64000", cfdi.LugarExpedicion);
             Assert.Equal("2026-03-04T10:20:30", cfdi.FechaExpedicion);
+            Assert.Equal("2026-03-04T10:25:00", cfdi.FechaCertificacion);
             Assert.Equal(new DateTime(2026, 3, 4, 10, 25, 0), cfdi.Fecha);
             Assert.Equal(1160.0, cfdi.Total);
             Assert.Equal(160.0, cfdi.Iva);
             Assert.Equal(XDocument.Load(first).ToString(), XDocument.Parse(cfdi.ContentXml).ToString());
             Assert.Equal(580.5, cfdis[1].Total);
+            File.WriteAllText(first, "");
         }
 
         [Fact]
@@ -48,16 +50,26 @@ namespace Model.Tests
         }
 
         [Fact]
-        public void a_file_that_cannot_be_read_gives_an_empty_invoice_and_no_paths_give_none()
+        public void an_invoice_of_version_4_or_with_no_taxes_keeps_its_fields()
+        {
+            string version4 = CfdiFiles.Write("44444444-AAAA-4000-8000-000000000004", cfdiNamespace: "http://www.sat.gob.mx/cfd/4");
+            string untaxed = CfdiFiles.Write("55555555-AAAA-4000-8000-000000000005", taxes: false);
+
+            var cfdis = CfdiServices.getInstance().getFromPaths(new[] { version4, untaxed }).ToList();
+
+            Assert.Equal("44444444-AAAA-4000-8000-000000000004", cfdis[0].UUID);
+            Assert.Equal(160.0, cfdis[0].Iva);
+            Assert.Equal("55555555-AAAA-4000-8000-000000000005", cfdis[1].UUID);
+            Assert.Equal(1160.0, cfdis[1].Total);
+            Assert.Equal(0, cfdis[1].Iva);
+        }
+
+        [Fact]
+        public void a_file_that_cannot_be_read_fails_and_no_paths_give_none()
         {
             var service = CfdiServices.getInstance();
 
-            var cfdi = service.getFromPaths(new[] { Path.Combine(CfdiFiles.Folder, "missing.xml") }).Single();
-
-            Assert.Equal("", cfdi.UUID);
-            Assert.Equal(0, cfdi.Total);
-            Assert.Equal(DateTime.MinValue, cfdi.Fecha);
-            Assert.Equal("", cfdi.ContentXml);
+            Assert.Throws<FileNotFoundException>(() => service.getFromPaths(new[] { Path.Combine(CfdiFiles.Folder, "missing.xml") }));
             Assert.Empty(service.getFromPaths(null));
         }
     }
