@@ -49,7 +49,7 @@ namespace Model.Entities
         {
             get
             {
-                string result = String.Format("{0}", AccountSat, FullNameSat);
+                string result = String.Format("{0} - {1}", AccountSat, FullNameSat);
                 return result;
             }
         }

@@ -23,7 +23,7 @@ namespace Model.Entities
         {
             get {
                 bool res = false;
-                res = !(Inicial.Equals("0.0") && Debito.Equals("0.0") && Credito.Equals("0.0")) || !Final.Equals("0.0");
+                res = Inicial.Equals("0.0") && Debito.Equals("0.0") && Credito.Equals("0.0") && Final.Equals("0.0");
                 return res;
             }
         }

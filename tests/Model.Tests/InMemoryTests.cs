@@ -48,6 +48,14 @@ namespace Model.Tests
             Assert.Equal(62m, balanza.Total.Credito);
             Assert.Same(registros, balanza.Registros);
         }
+
+        [Fact]
+        public void a_register_is_zero_only_when_all_its_amounts_are_zero()
+        {
+            Assert.True(new RegistroBalanza { Inicial = "0.0", Debito = "0.0", Credito = "0.0", Final = "0.0" }.IsZero);
+            Assert.False(new RegistroBalanza { Inicial = "0.0", Debito = "0.0", Credito = "0.0", Final = "5.0" }.IsZero);
+            Assert.False(new RegistroBalanza { Inicial = "0.0", Debito = "5.0", Credito = "5.0", Final = "0.0" }.IsZero);
+        }
     }
 
     public class MockRepositoryTests
