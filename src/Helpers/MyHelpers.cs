@@ -2,8 +2,9 @@
  * Extension methods that read typed values from an IDataReader column by name without letting read
  * errors escape, plus date and number formatting helpers. Each reader method turns the column into
  * text first, so a database null becomes an empty string and then yields a fallback result: empty
- * text, zero, false, null or the minimum date. Exceptions from the column lookup or the conversion
- * are swallowed, so callers always get a value and cannot tell a missing column from an empty one.
+ * text, the given default (zero or false when none is given), 9:00 for a time, null or the minimum
+ * date. Exceptions from the column lookup or the conversion are swallowed, so callers always get a
+ * value and cannot tell a missing column from an empty one.
  */
 using System;
 using System.Data;
@@ -32,7 +33,7 @@ namespace Model.Helpers
             try
             {
                 string auxiliar = reader[key].ToString();
-                int.TryParse(auxiliar, out result);
+                if (int.TryParse(auxiliar, out int valor)) result = valor;
             }
             catch (Exception) { }
 
@@ -46,7 +47,7 @@ namespace Model.Helpers
             try
             {
                 string auxiliar = reader[key].ToString();
-                float.TryParse(auxiliar, out result);
+                if (float.TryParse(auxiliar, out float valor)) result = valor;
             }
             catch (Exception) { }
 
@@ -93,9 +94,9 @@ namespace Model.Helpers
                 string auxiliar = reader[key].ToString();
                 int aux = 0;
                 // The column is read as an integer, so "1" or "5" give true, "0" gives false, and
-                // text such as "True" fails to parse and gives false.
-                int.TryParse(auxiliar, out aux);
-                result = (aux == 0) ? false : true;
+                // text such as "True" fails to parse and keeps the default.
+                if (int.TryParse(auxiliar, out aux))
+                    result = (aux == 0) ? false : true;
             }
             catch (Exception) { }
 
@@ -129,11 +130,11 @@ namespace Model.Helpers
             try
             {
                 string auxiliar = reader[key].ToString();
-                // A stored "0" skips parsing and keeps the 9:00 default.
+                // A stored "0", like text that does not parse, keeps the 9:00 default.
                 if (auxiliar.Equals("0") == false)
                 {
 
-                    TimeSpan.TryParse(auxiliar, out result);
+                    if (TimeSpan.TryParse(auxiliar, out TimeSpan valor)) result = valor;
                 }
             }
             catch (Exception) { }

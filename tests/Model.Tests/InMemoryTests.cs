@@ -143,18 +143,20 @@ namespace Model.Tests
             Assert.Equal("", reader.parseToString("missing"));
             Assert.Equal(42, reader.parseToInt("number"));
             Assert.Equal(7, reader.parseToInt("missing", 7));
-            Assert.Equal(0, reader.parseToInt("text", 7));
+            Assert.Equal(7, reader.parseToInt("text", 7));
+            Assert.Equal(1.5f, reader.parseToFloat("empty", 1.5f));
             Assert.Equal(2.5f, reader.parseToFloat("real"));
             Assert.Equal(2.5f, reader.parseToFloatOrNull("real"));
             Assert.Null(reader.parseToFloatOrNull("empty"));
             Assert.True(reader.parseToBool("flag"));
-            Assert.False(reader.parseToBool("word", true));
+            Assert.True(reader.parseToBool("word", true));
             Assert.True(reader.parseToBool("missing", true));
             Assert.Equal(new DateTime(2026, 3, 4, 10, 20, 30), reader.parseToDate("date"));
             Assert.Equal(DateTime.MinValue, reader.parseToDate("zero"));
             Assert.Equal(DateTime.MinValue, reader.parseToDate("empty"));
             Assert.Equal(new TimeSpan(10, 30, 0), reader.parseToTimeSpan("time"));
             Assert.Equal(new TimeSpan(9, 0, 0), reader.parseToTimeSpan("zero"));
+            Assert.Equal(new TimeSpan(9, 0, 0), reader.parseToTimeSpan("empty"));
         }
     }
 
