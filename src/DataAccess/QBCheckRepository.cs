@@ -30,6 +30,7 @@ namespace Model.DataAccess
 
         private void executeQuery(DateTime from, DateTime to)
         {
+            this.checkRetList = null;
             try
             {
                 this.sessionQB.initSession();
@@ -61,6 +62,11 @@ namespace Model.DataAccess
             catch (Exception exception)
             {
                 Console.WriteLine(exception.ToString());
+                throw;
+            }
+            finally
+            {
+                sessionQB.closeQB();
             }
         }
 

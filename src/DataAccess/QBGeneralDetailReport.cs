@@ -47,13 +47,14 @@ namespace Model.DataAccess
                     }
                 }
             }
-            catch (Exception ex) { System.Console.WriteLine(ex.ToString()); }
+            catch (Exception ex) { System.Console.WriteLine(ex.ToString()); throw; }
+            finally { sessionQB.closeQB(); }
             return reportRet;
         }
         private List<SaldoInicialCuenta> getSaldosIniciales(IReportRet reportBalanza)
         {
             List<SaldoInicialCuenta> saldoInicialCuentas = new List<SaldoInicialCuenta>();
-            if (reportBalanza.ReportData.ORReportDataList != null)
+            if (reportBalanza?.ReportData.ORReportDataList != null)
             {
                 for (int i = 0; i < reportBalanza.ReportData.ORReportDataList.Count; i++)
                 {
@@ -102,7 +103,7 @@ namespace Model.DataAccess
         private List<SaldoFinalCuentas> getSaldosFinales(IReportRet reportBalanza)
         {
             List<SaldoFinalCuentas> saldoFinalCuentas = new List<SaldoFinalCuentas>();
-            if (reportBalanza.ReportData.ORReportDataList != null)
+            if (reportBalanza?.ReportData.ORReportDataList != null)
             {
                 for (int i = 0; i < reportBalanza.ReportData.ORReportDataList.Count; i++)
                 {

@@ -30,6 +30,7 @@ namespace Model.DataAccess
 
         private void executeQuery(DateTime from, DateTime to)
         {
+            receivePaymentRetList = null;
             try
             {
                 sessionQB.initSession();
@@ -52,6 +53,11 @@ namespace Model.DataAccess
             catch (Exception e)
             {
                 System.Console.WriteLine(e.ToString());
+                throw;
+            }
+            finally
+            {
+                sessionQB.closeQB();
             }
         }
         private QBReceivePayment getAtIndex(int index)

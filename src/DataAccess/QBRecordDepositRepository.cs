@@ -30,6 +30,7 @@ namespace Model.DataAccess
 
 		private void executeQuery(DateTime from, DateTime to)
 		{
+			depositRetList = null;
 			try
 			{
 				sessionQB.initSession();
@@ -53,7 +54,12 @@ namespace Model.DataAccess
 			catch(Exception e)
             {
 				System.Console.WriteLine(e.ToString());
+				throw;
             }
+			finally
+			{
+				sessionQB.closeQB();
+			}
 		}
 		private QBRecordDeposit getAtIndex(int index)
 		{

@@ -5,11 +5,13 @@
  * QB_COMPANY_FILE: CheckRet, BillPaymentCheckRet, ReceivePaymentRet, DepositRet and BillRet
  * elements whose children carry the names of the Ret members (a list's children are its items),
  * and LedgerLine elements (Account, TxnDate, Debit, Credit) for the general-ledger report.
- * DoRequests answers each appended query from that file.
+ * DoRequests answers each appended query from that file; a query that matches nothing answers
+ * status 1 and no list, as QuickBooks does. A begun session holds the file open until EndSession.
  */
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -26,6 +28,7 @@ namespace Interop.QBFC13
     public class QBSessionManager
     {
         private XElement company;
+        private FileStream file;
 
         public IMsgSetRequest CreateMsgSetRequest(string country, short majorVersion, short minorVersion)
         {
@@ -39,7 +42,8 @@ namespace Interop.QBFC13
             string path = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
             if (string.IsNullOrEmpty(path))
                 throw new InvalidOperationException("No company file is open: QB_COMPANY_FILE is not set.");
-            company = XElement.Load(path);
+            file = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
+            company = XElement.Load(file);
         }
 
         public IMsgSetResponse DoRequests(IMsgSetRequest request)
@@ -48,11 +52,21 @@ namespace Interop.QBFC13
                 throw new InvalidOperationException("No session has begun.");
             var response = new IMsgSetResponse();
             foreach (QBQuery query in request.Queries)
-                response.ResponseList.Add(new IResponse { StatusCode = 0, StatusMessage = "Status OK", Detail = query.Answer(company) });
+            {
+                object detail = query.Answer(company);
+                if (detail is QBList && ((QBList)detail).Count == 0)
+                    response.ResponseList.Add(new IResponse { StatusCode = 1, StatusMessage = "A query request did not find a matching object in QuickBooks" });
+                else
+                    response.ResponseList.Add(new IResponse { StatusCode = 0, StatusMessage = "Status OK", Detail = detail });
+            }
             return response;
         }
 
-        public void EndSession() { company = null; }
+        public void EndSession()
+        {
+            company = null;
+            file.Dispose();
+        }
 
         public void CloseConnection() { }
     }
@@ -115,6 +129,8 @@ namespace Interop.QBFC13
 
     public abstract class QBList
     {
+        public abstract int Count { get; }
+
         internal abstract object AddNew();
     }
 
@@ -122,7 +138,7 @@ namespace Interop.QBFC13
     {
         private readonly List<T> items = new List<T>();
 
-        public int Count { get { return items.Count; } }
+        public override int Count { get { return items.Count; } }
 
         public T GetAt(int index) { return items[index]; }
 

@@ -175,15 +175,58 @@ namespace Model.Tests
         }
 
         [Fact]
-        public void with_no_company_file_the_reads_are_empty()
+        public void a_read_that_matches_nothing_gives_no_results_of_an_earlier_read()
+        {
+            var checks = new QBCheckRepository();
+            var billPayments = new QBBillPaymentCheckRepository();
+            var payments = new QBReceivePaymentRepository();
+            var deposits = new QBRecordDepositRepository();
+            var bills = new QBBillRepository();
+            DateTime emptyFrom = new DateTime(2025, 1, 1), emptyTo = new DateTime(2025, 1, 31);
+
+            Assert.NotEmpty(checks.getBy(From, To));
+            Assert.NotEmpty(billPayments.getBy(From, To));
+            Assert.NotEmpty(payments.getBy(From, To));
+            Assert.NotEmpty(deposits.getBy(From, To));
+            Assert.NotEmpty(bills.getBills(From, To));
+            Assert.Empty(checks.getBy(emptyFrom, emptyTo));
+            Assert.Empty(billPayments.getBy(emptyFrom, emptyTo));
+            Assert.Empty(payments.getBy(emptyFrom, emptyTo));
+            Assert.Empty(deposits.getBy(emptyFrom, emptyTo));
+            Assert.Empty(bills.getBills(emptyFrom, emptyTo));
+        }
+
+        [Fact]
+        public void each_read_ends_its_session_so_the_company_file_is_free_again()
+        {
+            var reads = new List<Action>
+            {
+                () => new QBCheckRepository().getBy(From, To),
+                () => new QBBillPaymentCheckRepository().getBy(From, To),
+                () => new QBReceivePaymentRepository().getBy(From, To),
+                () => new QBRecordDepositRepository().getBy(From, To),
+                () => new QBBillRepository().getBills(From, To),
+                () => new QBGeneralDetailReport().getSaldosFromReport(new ParametrosBusqueda { From = From, To = To }, (i, f) => { }),
+            };
+
+            foreach (var read in reads)
+            {
+                read();
+                File.WriteAllText(path, Company);
+            }
+        }
+
+        [Fact]
+        public void with_no_company_file_each_read_fails()
         {
             Environment.SetEnvironmentVariable("QB_COMPANY_FILE", Path.Combine(Path.GetTempPath(), "missing-company.xml"));
 
-            Assert.Empty(new QBCheckRepository().getBy(From, To));
-            Assert.Empty(new QBBillPaymentCheckRepository().getBy(From, To));
-            Assert.Empty(new QBReceivePaymentRepository().getBy(From, To));
-            Assert.Empty(new QBRecordDepositRepository().getBy(From, To));
-            Assert.Empty(new QBBillRepository().getBills(From, To));
+            Assert.Throws<FileNotFoundException>(() => new QBCheckRepository().getBy(From, To));
+            Assert.Throws<FileNotFoundException>(() => new QBBillPaymentCheckRepository().getBy(From, To));
+            Assert.Throws<FileNotFoundException>(() => new QBReceivePaymentRepository().getBy(From, To));
+            Assert.Throws<FileNotFoundException>(() => new QBRecordDepositRepository().getBy(From, To));
+            Assert.Throws<FileNotFoundException>(() => new QBBillRepository().getBills(From, To));
+            Assert.Throws<FileNotFoundException>(() => new QBGeneralDetailReport().getSaldosFromReport(new ParametrosBusqueda { From = From, To = To }, (i, f) => { }));
         }
     }
 }
