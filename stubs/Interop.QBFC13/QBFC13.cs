@@ -54,7 +54,7 @@ namespace Interop.QBFC13
             foreach (QBQuery query in request.Queries)
             {
                 object detail = query.Answer(company);
-                if (detail is QBList && ((QBList)detail).Count == 0)
+                if (detail is QBList list && list.Count == 0)
                     response.ResponseList.Add(new IResponse { StatusCode = 1, StatusMessage = "A query request did not find a matching object in QuickBooks" });
                 else
                     response.ResponseList.Add(new IResponse { StatusCode = 0, StatusMessage = "Status OK", Detail = detail });
