@@ -35,7 +35,7 @@ namespace Model.DataAccess
             {
                 this.sessionQB.initSession();
 
-                IMsgSetRequest requestMsgSetreqMsgSet = sessionQB.RespuestaMsgSet;
+                IMsgSetRequest requestMsgSet = sessionQB.RespuestaMsgSet;
                 this.paymentCheckQuery = sessionQB.RespuestaMsgSet.AppendBillPaymentCheckQueryRq();
 
                 this.paymentCheckQuery.IncludeLineItems.SetValue(true);
@@ -43,7 +43,7 @@ namespace Model.DataAccess
                 this.paymentCheckQuery.ORTxnQuery.TxnFilter.ORDateRangeFilter.TxnDateRangeFilter.ORTxnDateRangeFilter.TxnDateFilter.FromTxnDate.SetValue(from);
                 this.paymentCheckQuery.ORTxnQuery.TxnFilter.ORDateRangeFilter.TxnDateRangeFilter.ORTxnDateRangeFilter.TxnDateFilter.ToTxnDate.SetValue(to);
 
-                IMsgSetResponse responseMsgSet = this.sessionQB.SessionManager.DoRequests(requestMsgSetreqMsgSet);
+                IMsgSetResponse responseMsgSet = this.sessionQB.SessionManager.DoRequests(requestMsgSet);
 
                 if (responseMsgSet.ResponseList.Count > 0)
                 {

@@ -34,7 +34,7 @@ namespace Model.DataAccess
             {
                 this.sessionQB.initSession();
 
-                IMsgSetRequest requestMsgSetreqMsgSet = sessionQB.RespuestaMsgSet;
+                IMsgSetRequest requestMsgSet = sessionQB.RespuestaMsgSet;
                 this.billQuery = sessionQB.RespuestaMsgSet.AppendBillQueryRq();
 
                 this.billQuery.IncludeLineItems.SetValue(true);
@@ -43,7 +43,7 @@ namespace Model.DataAccess
                 this.billQuery.ORBillQuery.BillFilter.ORDateRangeFilter.TxnDateRangeFilter.ORTxnDateRangeFilter.TxnDateFilter.FromTxnDate.SetValue(from);
                 this.billQuery.ORBillQuery.BillFilter.ORDateRangeFilter.TxnDateRangeFilter.ORTxnDateRangeFilter.TxnDateFilter.ToTxnDate.SetValue(to);
 
-                IMsgSetResponse responseMsgSet = this.sessionQB.SessionManager.DoRequests(requestMsgSetreqMsgSet);
+                IMsgSetResponse responseMsgSet = this.sessionQB.SessionManager.DoRequests(requestMsgSet);
 
                 if (responseMsgSet.ResponseList.Count > 0)
                 {

@@ -35,7 +35,7 @@ namespace Model.DataAccess
             {
                 this.sessionQB.initSession();
 
-                IMsgSetRequest requestMsgSetreqMsgSet = sessionQB.RespuestaMsgSet;
+                IMsgSetRequest requestMsgSet = sessionQB.RespuestaMsgSet;
                 this.checkQuery = sessionQB.RespuestaMsgSet.AppendCheckQueryRq();
 
                 this.checkQuery.IncludeLineItems.SetValue(true);
@@ -44,7 +44,7 @@ namespace Model.DataAccess
                 this.checkQuery.ORTxnQuery.TxnFilter.ORDateRangeFilter.TxnDateRangeFilter.ORTxnDateRangeFilter.TxnDateFilter.FromTxnDate.SetValue(from);
                 this.checkQuery.ORTxnQuery.TxnFilter.ORDateRangeFilter.TxnDateRangeFilter.ORTxnDateRangeFilter.TxnDateFilter.ToTxnDate.SetValue(to);
 
-                IMsgSetResponse responseMsgSet = this.sessionQB.SessionManager.DoRequests(requestMsgSetreqMsgSet);
+                IMsgSetResponse responseMsgSet = this.sessionQB.SessionManager.DoRequests(requestMsgSet);
 
                 if (responseMsgSet.ResponseList.Count > 0)
                 {

@@ -33,11 +33,11 @@ namespace Model.DataAccess
                 generalDetailReportQuery.ORReportPeriod.ReportPeriod.FromReportDate.SetValue(parametros.From);
                 generalDetailReportQuery.ORReportPeriod.ReportPeriod.ToReportDate.SetValue(parametros.To);
                 generalDetailReportQuery.GeneralDetailReportType.SetValue(ENGeneralDetailReportType.gdrtGeneralLedger);
-                IMsgSetResponse res1 = sessionQB.SessionManager.DoRequests(msg);
+                IMsgSetResponse responseMsgSet = sessionQB.SessionManager.DoRequests(msg);
 
-                if (res1.ResponseList.Count > 0)
+                if (responseMsgSet.ResponseList.Count > 0)
                 {
-                    IResponse response = res1.ResponseList.GetAt(0);
+                    IResponse response = responseMsgSet.ResponseList.GetAt(0);
                     string responseStatus = response.StatusMessage;
                     System.Console.WriteLine(responseStatus);
 
@@ -81,7 +81,7 @@ namespace Model.DataAccess
 
 
                                             if (colId == 1)
-                                                balanzaComprobacion.CuentaNombre = colValue.ToString();
+                                                balanzaComprobacion.CuentaNombre = colValue;
 
                                             if (colId == 4)
                                                 balanzaComprobacion.SaldoInicial = Decimal.Parse(colValue);
@@ -127,7 +127,7 @@ namespace Model.DataAccess
                                             int colId = col.colID.GetValue();
                                             string colValue = col.value.GetValue();
                                             if (colId == 1)
-                                                balanzaComprobacion.NombreCuenta = colValue.ToString();
+                                                balanzaComprobacion.NombreCuenta = colValue;
 
                                             if (colId == 2)
                                                 balanzaComprobacion.Debito = Decimal.Parse(colValue);

@@ -12,9 +12,9 @@ namespace Model.DataAccess
             pago.TxnID = checkRet?.TxnID?.GetValue() ?? string.Empty;
             pago.TxnNumber = checkRet?.TxnNumber?.GetValue() ?? 0;
             pago.PayeeRefId = checkRet?.PayeeEntityRef?.ListID?.GetValue() ?? string.Empty;
-            pago.TotalAmount = checkRet?.Amount?.GetValue() ?? null;
-            pago.ExchangeRate = checkRet?.ExchangeRate?.GetValue() ?? null;
-            pago.CurrencyRef = checkRet?.CurrencyRef?.FullName?.GetValue().ToString() ?? null;
+            pago.TotalAmount = checkRet?.Amount?.GetValue();
+            pago.ExchangeRate = checkRet?.ExchangeRate?.GetValue();
+            pago.CurrencyRef = checkRet?.CurrencyRef?.FullName?.GetValue().ToString();
             pago.Memo = checkRet?.Memo?.GetValue() ?? string.Empty;
             pago.RefNumber = checkRet?.RefNumber?.GetValue() ?? string.Empty;
             pago.TxnDate = checkRet?.TxnDate?.GetValue() ?? System.DateTime.MinValue;

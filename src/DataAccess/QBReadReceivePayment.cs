@@ -12,9 +12,9 @@ namespace Model.DataAccess
             pago.TxnID = receivePaymentRet?.TxnID?.GetValue() ?? string.Empty;
             pago.TxnNumber = receivePaymentRet?.TxnNumber?.GetValue() ?? 0;
             pago.DepositToAccountRefId = receivePaymentRet?.DepositToAccountRef?.ListID?.GetValue() ?? string.Empty;
-            pago.TotalAmount = receivePaymentRet?.TotalAmount?.GetValue() ?? null;
-            pago.ExchangeRate = receivePaymentRet?.ExchangeRate?.GetValue() ?? null;
-            pago.CurrencyRef = receivePaymentRet?.CurrencyRef?.FullName?.GetValue().ToString() ?? null;
+            pago.TotalAmount = receivePaymentRet?.TotalAmount?.GetValue();
+            pago.ExchangeRate = receivePaymentRet?.ExchangeRate?.GetValue();
+            pago.CurrencyRef = receivePaymentRet?.CurrencyRef?.FullName?.GetValue().ToString();
             pago.Memo = receivePaymentRet?.Memo?.GetValue() ?? string.Empty;
             pago.RefNumber = receivePaymentRet?.RefNumber?.GetValue() ?? string.Empty;
             pago.TxnDate = receivePaymentRet?.TxnDate?.GetValue() ?? System.DateTime.MinValue;

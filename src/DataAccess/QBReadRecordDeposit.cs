@@ -58,7 +58,7 @@ namespace Model.DataAccess
 
         private static double getExchangeRate(string refNumber)
         {
-            int r = 1; return r;
+            return 1;
         }
     }
 }

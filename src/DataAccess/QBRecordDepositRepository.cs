@@ -20,12 +20,12 @@ namespace Model.DataAccess
 		public IEnumerable<QBRecordDeposit> getBy(DateTime from, DateTime to)
 		{
 			executeQuery(from, to);
-			List<QBRecordDeposit> quickBooksRecorDeposits = new List<QBRecordDeposit>();
+			List<QBRecordDeposit> quickBooksRecordDeposits = new List<QBRecordDeposit>();
 			for (int i = 0; i < Count(); i++)
 			{
-				quickBooksRecorDeposits.Add(getAtIndex(i));
+				quickBooksRecordDeposits.Add(getAtIndex(i));
 			}
-			return quickBooksRecorDeposits;
+			return quickBooksRecordDeposits;
 		}
 
 		private void executeQuery(DateTime from, DateTime to)

@@ -5,8 +5,6 @@ namespace Model.DataAccess
 {
     public class SessionQB
     {
-        private bool sessionBegun = false;
-        private bool connectionOpen = false;
         public SessionQB()
         {
         }
