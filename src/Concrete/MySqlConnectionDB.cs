@@ -89,7 +89,7 @@ namespace Model.Concrete
 		public bool commit()
 		{
 			Console.WriteLine("No deberia ejecutarse nunca.");
-			return true; ;
+			return true;
 		}
 		public bool rollback()
 		{

@@ -53,7 +53,7 @@ namespace Model.Concrete
                 parameters.Add(factoryConnection.getParameter("@Rfc",parametrosBusqueda.Rfc??""));
 
                 connectionSql.query(sql,(dataReader)=> {
-                    var count = Convert.ToInt32(dataReader.parseToInt("COUNT"));
+                    var count = dataReader.parseToInt("COUNT");
                     result =count >= 1;
                 },parameters);                
             }catch(Exception ex)

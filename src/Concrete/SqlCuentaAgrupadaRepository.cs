@@ -198,7 +198,6 @@ namespace Model.Concrete
             string tableCuentasAgrupadas = "CuentasAgrupadas";
             string query = "";
             query += "UPDATE " + tableCuentasAgrupadas + " SET cuentaSat=0 WHERE rfc=@Rfc AND listid=@ListId";
-            query = query ?? "";
             return query;
         }
 

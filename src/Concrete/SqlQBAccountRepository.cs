@@ -24,7 +24,7 @@ namespace Model.Concrete
         public IEnumerable<QBAccount> getAccounts(string rfc)
         {
             var sql = queryGetAll();
-            var acounts = new List<QBAccount>();            
+            var accounts = new List<QBAccount>();            
             var parameters = new List<IDataParameter>();
             parameters.Add(factoryConnection.getParameter("@rfc", rfc));
                 
@@ -32,9 +32,9 @@ namespace Model.Concrete
                 (dataReader) => {
                     var cuenta = new QBAccount();
                     readCuenta(cuenta, dataReader);
-                    acounts.Add(cuenta);
+                    accounts.Add(cuenta);
                 }, parameters);
-            return acounts;
+            return accounts;
         }
         public QBAccount getAccountBy(CuentaAgrupada cuentaAgrupada)
         {

@@ -14,7 +14,7 @@ namespace Model.Concrete
         private FactorySqlConnection factoryConnection;
         #endregion Attributes
 
-        #region Construcor
+        #region Constructor
         public SqlRelacionPolizaCfdiRepository(ISqlConnectionDB sqlConnection = null)
         {
             this.factoryConnection = new FactorySqlConnection();

@@ -29,13 +29,13 @@ namespace Model.Concrete
         public IEnumerable<SATAccount> getAccounts()
         {
             string query = queryGetAll();
-            var acounts = new List<SATAccount>();
+            var accounts = new List<SATAccount>();
             sqlConnection.query(query, delegate (IDataReader dataReader) { 
                 var account = new SATAccount();
                 readCuenta(account, dataReader);
-                acounts.Add(account);
+                accounts.Add(account);
             }, null);
-            return acounts;
+            return accounts;
         }
         #endregion ISATAccountRepository Methods
 
