@@ -15,12 +15,12 @@ namespace Model.Concrete
             {
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                XmlNodeList nodossComprobante = null;
-                XmlNodeList nodossEmitidos = null;
-                XmlNodeList nodossRecibidos = null;
-                XmlNodeList nodossConceptos = null;
-                XmlNodeList nodossComplementos = null;
-                XmlNodeList nodossTraslados = null; 
+                XmlNodeList nodosComprobante = null;
+                XmlNodeList nodosEmitidos = null;
+                XmlNodeList nodosRecibidos = null;
+                XmlNodeList nodosConceptos = null;
+                XmlNodeList nodosComplementos = null;
+                XmlNodeList nodosTraslados = null; 
                
                 using (FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read))
                     doc.Load(file);
@@ -30,54 +30,54 @@ namespace Model.Concrete
 
                 if(doc.GetElementsByTagName("cfdi:Comprobante") !=null)
                 {
-                    nodossComprobante = doc.GetElementsByTagName("cfdi:Comprobante");
+                    nodosComprobante = doc.GetElementsByTagName("cfdi:Comprobante");
                 }
                 if (doc.GetElementsByTagName("cfdi:Emisor") != null)
                 {
-                    nodossEmitidos = doc.GetElementsByTagName("cfdi:Emisor");
+                    nodosEmitidos = doc.GetElementsByTagName("cfdi:Emisor");
                 }
                 if (doc.GetElementsByTagName("cfdi:Receptor") != null)
                 {
-                    nodossRecibidos = doc.GetElementsByTagName("cfdi:Receptor");
+                    nodosRecibidos = doc.GetElementsByTagName("cfdi:Receptor");
                 }
                 if (doc.GetElementsByTagName("cfdi:Concepto") != null)
                 {
-                    nodossConceptos = doc.GetElementsByTagName("cfdi:Concepto");
+                    nodosConceptos = doc.GetElementsByTagName("cfdi:Concepto");
                 }
                 if (doc.GetElementsByTagName("ns2:TimbreFiscalDigital") != null)
                 {
-                    nodossComplementos = doc.GetElementsByTagName("ns2:TimbreFiscalDigital");
+                    nodosComplementos = doc.GetElementsByTagName("ns2:TimbreFiscalDigital");
                 }
-                if(nodossComplementos.Count.Equals(0))
+                if(nodosComplementos.Count.Equals(0))
                 {
-                   nodossComplementos = doc.GetElementsByTagName("tfd:TimbreFiscalDigital");
+                   nodosComplementos = doc.GetElementsByTagName("tfd:TimbreFiscalDigital");
                 }
                 if (doc.GetElementsByTagName("cfdi:Impuestos") != null)
                 {
-                    nodossTraslados = doc.GetElementsByTagName("cfdi:Impuestos");
+                    nodosTraslados = doc.GetElementsByTagName("cfdi:Impuestos");
                 }
-                XmlNode nodossImpuestos = doc.SelectSingleNode("/cfdi:Comprobante/cfdi:Impuestos", xmlNamespaceManager);
+                XmlNode nodoImpuestos = doc.SelectSingleNode("/cfdi:Comprobante/cfdi:Impuestos", xmlNamespaceManager);
 
-                string total = nodossComprobante[0]?.Attributes["Total"]?.Value ?? "";
-                string fechaTimbrado = nodossComplementos[0]?.Attributes["FechaTimbrado"]?.Value ?? "";
-                string iva = nodossImpuestos?.Attributes["TotalImpuestosTrasladados"]?.Value ?? "";
+                string total = nodosComprobante[0]?.Attributes["Total"]?.Value ?? "";
+                string fechaTimbrado = nodosComplementos[0]?.Attributes["FechaTimbrado"]?.Value ?? "";
+                string iva = nodoImpuestos?.Attributes["TotalImpuestosTrasladados"]?.Value ?? "";
                 double rTotal = 0;
                 double rIva = 0;
                 DateTime rFechaTimbrado = DateTime.MinValue;
                 double.TryParse(total, out rTotal);
                 double.TryParse(iva, out rIva);
                 DateTime.TryParse(fechaTimbrado, out rFechaTimbrado);
-                cfdi.Folio                = nodossComprobante[0]?.Attributes["Folio"]?.Value ?? "";
-                cfdi.LugarExpedicion      = nodossComprobante[0]?.Attributes["LugarExpedicion"]?.Value ?? "";
+                cfdi.Folio                = nodosComprobante[0]?.Attributes["Folio"]?.Value ?? "";
+                cfdi.LugarExpedicion      = nodosComprobante[0]?.Attributes["LugarExpedicion"]?.Value ?? "";
                 cfdi.FechaCertificacion   = fechaTimbrado;
-                cfdi.FechaExpedicion      = nodossComprobante[0]?.Attributes["Fecha"]?.Value ?? "";
-                cfdi.TipoComprobante      = nodossComprobante[0]?.Attributes["TipoDeComprobante"]?.Value ?? "";
-                cfdi.Descripcion          = nodossConceptos[0]?.Attributes["Descripcion"]?.Value ?? "";
-                cfdi.RfcEmisor            = nodossEmitidos[0]?.Attributes["Rfc"]?.Value ?? "";
-                cfdi.NombreEmisor         = nodossEmitidos[0]?.Attributes["Nombre"]?.Value ?? "";
-                cfdi.RfcReceptor          = nodossRecibidos[0]?.Attributes["Rfc"]?.Value ?? "";
-                cfdi.NombreReceptor       = nodossRecibidos[0]?.Attributes["Nombre"]?.Value ?? "";
-                cfdi.UUID                 = nodossComplementos[0]?.Attributes["UUID"]?.Value ?? "";
+                cfdi.FechaExpedicion      = nodosComprobante[0]?.Attributes["Fecha"]?.Value ?? "";
+                cfdi.TipoComprobante      = nodosComprobante[0]?.Attributes["TipoDeComprobante"]?.Value ?? "";
+                cfdi.Descripcion          = nodosConceptos[0]?.Attributes["Descripcion"]?.Value ?? "";
+                cfdi.RfcEmisor            = nodosEmitidos[0]?.Attributes["Rfc"]?.Value ?? "";
+                cfdi.NombreEmisor         = nodosEmitidos[0]?.Attributes["Nombre"]?.Value ?? "";
+                cfdi.RfcReceptor          = nodosRecibidos[0]?.Attributes["Rfc"]?.Value ?? "";
+                cfdi.NombreReceptor       = nodosRecibidos[0]?.Attributes["Nombre"]?.Value ?? "";
+                cfdi.UUID                 = nodosComplementos[0]?.Attributes["UUID"]?.Value ?? "";
                 cfdi.Total                = rTotal;
                 cfdi.Fecha                = rFechaTimbrado;
                 cfdi.Iva                  = rIva;
