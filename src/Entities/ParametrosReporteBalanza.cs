@@ -2,7 +2,6 @@
  * Carries the inputs for a trial-balance or balances report: the rows, the company, the date range
  * and the display options.
  */
-using Model.Entities;
 using System;
 using System.Collections.Generic;
 

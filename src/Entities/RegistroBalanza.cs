@@ -22,9 +22,7 @@ namespace Model.Entities
         public bool IsZero
         {
             get {
-                bool res = false;
-                res = Inicial.Equals("0.0") && Debito.Equals("0.0") && Credito.Equals("0.0") && Final.Equals("0.0");
-                return res;
+                return Inicial.Equals("0.0") && Debito.Equals("0.0") && Credito.Equals("0.0") && Final.Equals("0.0");
             }
         }
     }

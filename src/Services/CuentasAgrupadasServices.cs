@@ -114,13 +114,12 @@ namespace Model.Services
         private CuentaAgrupada createCuentaAgrupada(CuentaAgrupada cuentaAgrupadaAnterior, QBAccount qbAccount, SATAccount satAccount)
         {
             CuentaAgrupada cuentaAgrupada = new CuentaAgrupada();
-            string fullName = cuentaAgrupadaAnterior.Padre;
             cuentaAgrupada.ListId = qbAccount.ListId;
             cuentaAgrupada.AccountSat = satAccount.AccountSat;
             cuentaAgrupada.AccountNumber = qbAccount.AccountQB;
             cuentaAgrupada.Activo = cuentaAgrupadaAnterior.Activo;
             cuentaAgrupada.Rfc = cuentaAgrupadaAnterior.Rfc;
-            cuentaAgrupada.Padre = fullName;
+            cuentaAgrupada.Padre = cuentaAgrupadaAnterior.Padre;
             return cuentaAgrupada;
         }
     }
