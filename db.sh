@@ -48,9 +48,7 @@ CREATE USER 'model'@'%' IDENTIFIED BY 'model';
 GRANT ALL ON model.* TO 'model'@'localhost';
 GRANT ALL ON model.* TO 'model'@'%';
 SQL
-    if [ -s src/Schema.sql ]; then
-        mariadb --no-defaults --socket="$SOCKET" -uroot model <src/Schema.sql
-    fi
+    mariadb --no-defaults --socket="$SOCKET" -uroot model <src/Schema.sql
     echo "MariaDB is running on 127.0.0.1:3307 (data in $DATA)"
 }
 

@@ -163,10 +163,10 @@ namespace Interop.QBFC13
                 var property = target.GetType().GetProperty(child.Name.LocalName);
                 if (property == null) continue;
                 object member = Activator.CreateInstance(property.PropertyType);
-                if (member is QBValue)
-                    ((QBValue)member).Parse(child.Value);
-                else if (member is QBList)
-                    foreach (XElement item in child.Elements()) Fill(((QBList)member).AddNew(), item);
+                if (member is QBValue value)
+                    value.Parse(child.Value);
+                else if (member is QBList list)
+                    foreach (XElement item in child.Elements()) Fill(list.AddNew(), item);
                 else
                     Fill(member, child);
                 property.SetValue(target, member);

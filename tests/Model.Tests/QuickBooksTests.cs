@@ -15,6 +15,17 @@ namespace Model.Tests
         static readonly DateTime To = new DateTime(2026, 3, 31);
         readonly string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
 
+        // One read of each kind: the five repositories and the report.
+        static readonly Action[] Reads =
+        {
+            () => new QBCheckRepository().getBy(From, To),
+            () => new QBBillPaymentCheckRepository().getBy(From, To),
+            () => new QBReceivePaymentRepository().getBy(From, To),
+            () => new QBRecordDepositRepository().getBy(From, To),
+            () => new QBBillRepository().getBills(From, To),
+            () => new QBGeneralDetailReport().getSaldosFromReport(new ParametrosBusqueda { From = From, To = To }, (i, f) => { }),
+        };
+
         const string Company = @"<Company>
   <CheckRet>
     <TxnID>CHK-1</TxnID><TxnNumber>11</TxnNumber><TxnDate>2026-03-05</TxnDate><Amount>1500.5</Amount><ExchangeRate>1</ExchangeRate>
@@ -199,17 +210,7 @@ namespace Model.Tests
         [Fact]
         public void each_read_ends_its_session_so_the_company_file_is_free_again()
         {
-            var reads = new List<Action>
-            {
-                () => new QBCheckRepository().getBy(From, To),
-                () => new QBBillPaymentCheckRepository().getBy(From, To),
-                () => new QBReceivePaymentRepository().getBy(From, To),
-                () => new QBRecordDepositRepository().getBy(From, To),
-                () => new QBBillRepository().getBills(From, To),
-                () => new QBGeneralDetailReport().getSaldosFromReport(new ParametrosBusqueda { From = From, To = To }, (i, f) => { }),
-            };
-
-            foreach (var read in reads)
+            foreach (var read in Reads)
             {
                 read();
                 File.WriteAllText(path, Company);
@@ -221,12 +222,8 @@ namespace Model.Tests
         {
             Environment.SetEnvironmentVariable("QB_COMPANY_FILE", Path.Combine(Path.GetTempPath(), "missing-company.xml"));
 
-            Assert.Throws<FileNotFoundException>(() => new QBCheckRepository().getBy(From, To));
-            Assert.Throws<FileNotFoundException>(() => new QBBillPaymentCheckRepository().getBy(From, To));
-            Assert.Throws<FileNotFoundException>(() => new QBReceivePaymentRepository().getBy(From, To));
-            Assert.Throws<FileNotFoundException>(() => new QBRecordDepositRepository().getBy(From, To));
-            Assert.Throws<FileNotFoundException>(() => new QBBillRepository().getBills(From, To));
-            Assert.Throws<FileNotFoundException>(() => new QBGeneralDetailReport().getSaldosFromReport(new ParametrosBusqueda { From = From, To = To }, (i, f) => { }));
+            foreach (var read in Reads)
+                Assert.Throws<FileNotFoundException>(read);
         }
     }
 }
